@@ -20,7 +20,7 @@ public static class Program
 	public static void Main()
 	{
 		SceneManager.LoadScene(0);
-		Command("wait 0.2");
+		Command("wait 0");
 		for (string line; (line = Console.ReadLine()) != null;)
 		{
 			Command(line);
@@ -49,10 +49,15 @@ public static class Program
 		}
 		else
 		{
-			Console.WriteLine("Unknown command or name: " + line);
+			Console.WriteLine("No such command or shown object: " + line);
 			return;
 		}
-		Engine.Frame(FrameTime);
+		// The first scene goes straight on to the menu, so no command waits on it.
+		do
+		{
+			Engine.Frame(FrameTime);
+		}
+		while (SceneManager.GetActiveScene().buildIndex == 0);
 		Console.WriteLine(SceneManager.GetActiveScene().name + "  time " + Time.timeScale + "  sound " + AudioListener.volume);
 		var shown = GameObject.FindObjectsOfType<GameObject>().Where(Drawn).Select(o => o.name
 			+ (o.GetComponent<Button>()?.enabled == false ? " (locked)" : "")

@@ -50,7 +50,7 @@ namespace UnityEngine
 		}
 
 		// Calls the method of that name, private ones too, on each script of this object.
-		public void SendMessage(string methodName, object value = null)
+		public void SendMessage(string methodName, object value)
 		{
 			foreach (MonoBehaviour script in components.OfType<MonoBehaviour>().ToList())
 			{

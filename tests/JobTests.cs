@@ -23,7 +23,7 @@ public class JobTests
 		PlayerPrefs.SetInt("unlockedLevels", unlocked);
 		PlayerPrefs.SetInt("TotalEarning", 0);
 		SceneManager.LoadScene(scene);
-		Play("wait 0.2");
+		Play("wait 0");
 	}
 
 	static void Play(params string[] commands)
@@ -279,7 +279,7 @@ public class JobTests
 		Play("click OK", "drive GameOver", "click Restart");
 		Assert.Equal("Game_Play", Scene);
 		Assert.True(Shown("Objectives"));
-		Play("click OK", "drive GameOver", "click Home", "wait 0");
+		Play("click OK", "drive GameOver", "click Home");
 		Assert.Equal("MainMenu", Scene);
 		Assert.Equal(1, Time.timeScale);
 		Begin(3);
