@@ -157,11 +157,10 @@ public static class Program
 		cargo.tankerLoaded = Obj("Loaded Tanker", truck, false);
 		cargo.cargoBody = Obj("Container Body", truck, false);
 		cargo.tyre = truck.AddComponent<RotateTyre>().tyres = Hidden(truck, "Trailer Tyre 1", "Trailer Tyre 2");
-		GameObject[] dropped = Hidden(null, "Dropped Container 1", "Dropped Tanker 1", "Dropped Container 2", "Dropped Tanker 2");
-		cargo.cargoDrop = dropped[0];
-		cargo.tankerDrop = dropped[1];
-		cargo.cargoDrop2 = dropped[2];
-		cargo.tankerDrop2 = dropped[3];
+		cargo.cargoDrop = Obj("Dropped Container 1", null, false);
+		cargo.tankerDrop = Obj("Dropped Tanker 1", null, false);
+		cargo.cargoDrop2 = Obj("Dropped Container 2", null, false);
+		cargo.tankerDrop2 = Obj("Dropped Tanker 2", null, false);
 		cargo.pick1 = new[] { Trigger("Pick1", false) };
 		cargo.pick2 = new[] { Trigger("Pick2", false) };
 		cargo.pick3 = new GameObject[0];
