@@ -297,7 +297,6 @@ public class LoadCargo : MonoBehaviour
 			transform.position = newTransform1.position;
 
 
-			// Only Pick1 and Pick2 arrivals increase dropCount.
 			dropCount += 1;
 			// The next point opens only when exactly one of pick2 and pick3 is used; with both or
 			// neither, nothing opens here.
@@ -397,9 +396,10 @@ public class LoadCargo : MonoBehaviour
 			}
 		}
 
-		// Pick3 only switches the camera and moves the truck; it does not unload or count a drop.
+		// Pick3 switches the camera, moves the truck and counts a drop; it does not unload.
 		if (other.gameObject.tag == "Pick3")
 		{
+			dropCount += 1;
 			cam2.SetActive(true);
 			cam1.SetActive(false);
             
@@ -426,12 +426,15 @@ public class LoadCargo : MonoBehaviour
 
 	public void LevelComplete()
 	{
-		// Unlocks the next level until 10 is reached; finishing level 3 stores 4.
-		if (PlayerPrefs.GetInt("unlockedLevels") < 10)
+		// Unlocks the next level until 10 is reached; finishing level 3 stores 4, and a replay
+		// of an earlier level lowers nothing.
+		if (PlayerPrefs.GetInt("unlockedLevels") < 10 && PlayerPrefs.GetInt("unlockedLevels") <= PlayerPrefs.GetInt("Level"))
 		{
 			PlayerPrefs.SetInt("unlockedLevels", PlayerPrefs.GetInt("Level") + 1);
 		}
 		lcount -= 1;
+		// The countdown stops, so it can't fail the level during the 3 s before the complete screen.
+		startTimer = false;
 		// Each completion adds 500, replays included.
 		PlayerPrefs.SetInt("TotalEarning", PlayerPrefs.GetInt("TotalEarning") + 500);
 		GameObject.Find("RCCCanvas").GetComponent<Canvas>().enabled = false;

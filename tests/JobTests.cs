@@ -157,7 +157,7 @@ public class JobTests
 	public void DeliveringTheContainerToBothPicksCompletesTheLevel()
 	{
 		Begin(3);
-		Play("click OK", "drive CargoStanding");
+		Play("click OK", "wait 296", "drive CargoStanding");
 		Assert.True(Shown("Container Body"));
 		Assert.False(Shown("CargoStanding"));
 		Play("drive Pick1");
@@ -176,23 +176,26 @@ public class JobTests
 		Assert.False(Shown("Level Complete"));
 		Play("wait 3");
 		Assert.True(Shown("Level Complete"));
+		Assert.False(Shown("Level Failed"));
 		Assert.False(Shown("Pause"));
 		Assert.Equal(0, Time.timeScale);
 	}
 
 	[Fact]
-	public void OnlyLoadedDropsAtPick1AndPick2CountTowardsCompletion()
+	public void OnlyLoadedDropsCountAndPick3CountsToo()
 	{
 		Begin(3);
 		Cargo.pick1[0].SetActive(true);
 		Play("drive Pick1");
 		Assert.True(Shown("Pick1"));
 		Assert.Equal(new Vector3(0, 0, 0), Cargo.transform.position);
-		new GameObject("Pick3") { tag = "Pick3" }.AddComponent<Collider>();
+		GameObject pick3 = new GameObject("Pick3") { tag = "Pick3" };
+		pick3.AddComponent<Collider>();
+		pick3.SetActive(false);
+		Cargo.pick2 = new GameObject[0];
+		Cargo.pick3 = new[] { pick3 };
 		Play("drive CargoStanding", "drive Pick1", "drive Pick3");
 		Assert.Equal(GameObject.Find("Drop Point 3").transform.position, Cargo.transform.position);
-		Assert.Equal(0, PlayerPrefs.GetInt("TotalEarning"));
-		Play("drive Pick2");
 		Assert.Equal(500, PlayerPrefs.GetInt("TotalEarning"));
 	}
 
@@ -220,16 +223,16 @@ public class JobTests
 	}
 
 	[Fact]
-	public void CompletingUnlocksTheNextLevelUpToTenAndPays500EachTime()
+	public void CompletingUnlocksTheNextLevelWithoutRelockingAndPays500EachTime()
 	{
 		Begin(3, level: 4);
 		Cargo.LevelComplete();
 		Cargo.LevelComplete();
 		Assert.Equal(5, PlayerPrefs.GetInt("unlockedLevels"));
 		Assert.Equal(1000, PlayerPrefs.GetInt("TotalEarning"));
-		PlayerPrefs.SetInt("unlockedLevels", 10);
+		PlayerPrefs.SetInt("unlockedLevels", 7);
 		Cargo.LevelComplete();
-		Assert.Equal(10, PlayerPrefs.GetInt("unlockedLevels"));
+		Assert.Equal(7, PlayerPrefs.GetInt("unlockedLevels"));
 	}
 
 	[Fact]
