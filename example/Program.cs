@@ -93,7 +93,7 @@ public static class Program
 		return button;
 	}
 
-	static GameObject Trigger(string tag, bool active = true)
+	public static GameObject Trigger(string tag, bool active = true)
 	{
 		GameObject o = Obj(tag, null, active);
 		o.tag = tag;
