@@ -10,7 +10,7 @@ public class Cars : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-		GetSpawn();
+		StartSpawning();
     }
 
     // Update is called once per frame
@@ -22,13 +22,13 @@ public class Cars : MonoBehaviour
 	/// <summary>
 	/// Both spawners run at once: light vehicles appear every 4 s, heavy ones every 7 s.
 	/// </summary>
-	void GetSpawn()
+	void StartSpawning()
 	{
-		StartCoroutine(CarsWaitSpawn());
-		StartCoroutine(CarsWaitSpawn2());
+		StartCoroutine(LightVehiclesWaitSpawn());
+		StartCoroutine(HeavyVehiclesWaitSpawn());
 	}
 
-	IEnumerator CarsWaitSpawn()
+	IEnumerator LightVehiclesWaitSpawn()
 	{
 		for (int i = 0; i < lightvehicles.Length; i++)
 		{
@@ -38,7 +38,7 @@ public class Cars : MonoBehaviour
 		}
 	}
 
-	IEnumerator CarsWaitSpawn2()
+	IEnumerator HeavyVehiclesWaitSpawn()
 	{
 		for (int i = 0; i < heavyvehicles.Length; i++)
 		{
