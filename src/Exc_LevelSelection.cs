@@ -21,13 +21,8 @@ public class Exc_LevelSelection : MonoBehaviour
 	
 	void Awake()
 	{
-		// Clearing first lets each newly loaded copy take over the static instance.
-		instance = null;
-
-		if (instance == null)
-		{
-			instance = this;
-		}
+		// Each newly loaded copy takes over the static instance.
+		instance = this;
 	}
 
 
@@ -55,7 +50,7 @@ public class Exc_LevelSelection : MonoBehaviour
             if (i <= unlockedLevels)
             {
                 levels[i].GetComponent<Image>().sprite = newImage;
-                levels[i].GetComponent<Button>().enabled = true;
+                levels[i].enabled = true;
             }
 
         }
