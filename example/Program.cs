@@ -128,8 +128,8 @@ public static class Program
 		selection.loading = Obj("Loading", null, false);
 		selection.Levelpage1 = Obj("Page 1");
 		selection.Levelpage2 = Obj("Page 2", null, false);
-		selection.levels = new Button[10];
-		for (int i = 0; i < 10; i++)
+		selection.levels = new Button[selection.totalLevels];
+		for (int i = 0; i < selection.totalLevels; i++)
 		{
 			int level = i;
 			selection.levels[i] = Btn("Level " + (i + 1), () => selection.OpenLevel(level), i < 5 ? selection.Levelpage1 : selection.Levelpage2);
